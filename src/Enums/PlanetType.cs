@@ -1,0 +1,6 @@
+/// <summary>
+/// Planet themes; saved and loaded as their number.
+/// </summary>
+public enum PlanetType
+{
+}

@@ -1,0 +1,7 @@
+public enum gameState
+{
+	Intro,
+	Menu,
+	Game,
+	Spaceship
+}

@@ -1,0 +1,21 @@
+public enum goalType
+{
+	ReachXMeters,
+	BuyXUpgrades,
+	GetXChain,
+	GetXMultiplier,
+	CollectXPickups,
+	ReachXMetersNoPickups,
+	PlayXGames,
+	JumpXTimes,
+	DoXDoubleJumps,
+	DieXTimes,
+	CollectXPickupsOneGame,
+	LandOnXPlanets,
+	LandOnXPlanetsOneGame,
+	DoXTripleJumps,
+	CollectXGoldPickups,
+	DieBetweenXY100,
+	DieBetweenXY200,
+	DieBetweenXY300
+}

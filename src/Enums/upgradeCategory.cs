@@ -1,0 +1,6 @@
+public enum upgradeCategory
+{
+	General,
+	Head,
+	Body
+}
