@@ -71,7 +71,7 @@ public class EffectTests
 		go.transform.localScale = new Vector3(4, 4, 1);
 		go.AddComponent<PickupGoalsScript>();
 		go.SetActive(true);
-		Game.Step(6);
+		Game.Step(9);
 
 		Assert.StartsWith("Sprites/PickupAtlas/pickup_", go.GetComponent<SpriteRenderer>().sprite.name);
 		Assert.InRange(go.transform.localScale.x, 2f, 4f);
