@@ -133,7 +133,7 @@ public class GameState : MonoBehaviour
 	{
 		print("GameState Awake"); 
 		lowPerformanceDevice = false;
-		lowPerformanceDevice = true; 		//////////////////"set to true" to test low performance device/////////////////
+		lowPerformanceDevice = false; 		//////////////////"set to true" to test low performance device/////////////////
 
 		GooglePlayGames.PlayGamesPlatform.DebugLogEnabled = true;
 		GooglePlayGames.PlayGamesPlatform.Activate();
@@ -311,9 +311,9 @@ public class GameState : MonoBehaviour
 			aSource.pitch = _pitch;
 			aSource.volume = _volume;
 			aSource.Play(); // start the sound
-			// The temporary object is destroyed after the clip's length; a pitch above 1 ends
-			// playback earlier, a pitch below 1 gets cut off.
-			Destroy(tempGO, _clip.length); // destroy object after clip duration
+			// The temporary object is destroyed once the clip has played at its pitch; a pitch
+			// below 1 plays longer than the clip's length.
+			Destroy(tempGO, _clip.length / Mathf.Abs(_pitch)); // destroy object after clip duration
 			return aSource; // return the AudioSource reference
 		}else
 		{

@@ -53,7 +53,7 @@ public class IntroCameraScript : MonoBehaviour
 		cam_scale = (Screen.height / (this.camera.orthographicSize * 2));
 		// Places the skip prompt 10 pixels in from the right screen edge, converted to world
 		// units.
-		tapToSkip.localPosition = new Vector3(((Screen.width*0.5f)/cam_scale)-(10f/cam_scale), tapToSkip.position.y, tapToSkip.position.z);
+		tapToSkip.localPosition = new Vector3(((Screen.width*0.5f)/cam_scale)-(10f/cam_scale), tapToSkip.localPosition.y, tapToSkip.localPosition.z);
 	}
 
 	public void StartAnim()

@@ -41,7 +41,7 @@ public class MainPlanetScript : MonoBehaviour {
 		   	// A 2D rotation of the offset around the centre, which keeps the orbit radius fixed.
 		   	float px = ox*c - oy*s;
 		   	float py = ox*s + oy*c; 
-		   	target.localPosition = new Vector3(px + rotationCentre.x, py + rotationCentre.y, target.position.z); 
+		   	target.localPosition = new Vector3(px + rotationCentre.x, py + rotationCentre.y, target.localPosition.z); 
 			target.localRotation = Quaternion.Euler(new Vector3(0,0,target.localRotation.eulerAngles.z-(speed[i]*5f*Time.deltaTime)));
 		}
 	}

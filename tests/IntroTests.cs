@@ -117,6 +117,7 @@ public class IntroTests
 		Game.Step();
 		Vector3 prompt = Game.Find("TapToSkip").transform.position - Game.Find("IntroCamera(Clone)").transform.position;
 		float pixelsPerUnit = Screen.height / 10f;
+		Assert.Equal(10f, prompt.z);
 
 		Engine.MouseUp(new Vector3(Screen.width / 2, Screen.height / 2, 0));
 		Game.Step(2);

@@ -172,6 +172,7 @@ public class WorldTests
 	{
 		Game.LaunchToMenu();
 		MainPlanetScript main = GameScript.mainPlanet.GetComponent<MainPlanetScript>();
+		GameScript.mainPlanet.transform.position = new Vector3(0, -100, 5);
 		Vector3 start = main.debris[0].localPosition;
 		float[] spin = main.debris.Select(d => d.localRotation.eulerAngles.z).ToArray();
 		Game.Step(3);
@@ -179,6 +180,7 @@ public class WorldTests
 		Vector3 now = main.debris[0].localPosition;
 		Game.Near(start.magnitude, now.magnitude, 0.001f);
 		Assert.True(now.y < start.y);
+		Assert.Equal(start.z, now.z);
 		for(int i = 0; i < 3; i++)
 		{
 			Game.Near(main.speed[i] * 5f * 3 * Program.FrameTime, (spin[i] - main.debris[i].localRotation.eulerAngles.z + 360f) % 360f, 0.01f);
