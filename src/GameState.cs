@@ -960,7 +960,7 @@ public class GameState : MonoBehaviour
 			}
 		}
 		PauseScreenScript pauseScreenScriptInstance = GameObject.FindWithTag("PauseScreen").GetComponent<PauseScreenScript>();
-		GameObject.FindWithTag("PauseScreen").GetComponent<PauseScreenScript>().UpdateGoals();
+		pauseScreenScriptInstance.UpdateGoals();
 		pauseScreenScriptInstance.ShowGoal(_id, _last);
 	}
 	public void defragmentGoals()		//this is quite redunant script (as nothing can be deleted at the moment)
@@ -1024,7 +1024,7 @@ public class GameState : MonoBehaviour
 		// throws.
 		if (rString.Equals(string.Empty)) {return Vector3.zero;}
 		
-		string[] temp = rString.Substring(0,rString.Length).Split(',');
+		string[] temp = rString.Split(',');
 		float x = float.Parse(temp[0], CultureInfo.InvariantCulture);
 		float y = float.Parse(temp[1], CultureInfo.InvariantCulture);
 		float z = float.Parse(temp[2], CultureInfo.InvariantCulture);
@@ -1052,7 +1052,7 @@ public class GameState : MonoBehaviour
 		List<int> _list = new List<int>();
 		if (!rString.Equals(string.Empty)) 
 		{
-			string[] temp = rString.Substring(0,rString.Length).Split(',');
+			string[] temp = rString.Split(',');
 			for(int i = 0; i < temp.Length; i++)
 			{
 				// Each element must be a plain integer; an empty element such as from "1,,2" makes

@@ -33,7 +33,7 @@ public class IntroCameraScript : MonoBehaviour
 		// background
 		 BlackBackground.localScale = new Vector3(BlackBackground.localScale.y*1.1f/aspectRatio, BlackBackground.localScale.y*1.1f, 1);	
 	
-		cam = (Camera)gameObject.camera;	
+		cam = gameObject.camera;	
 	}
 	
 	// Use this for initialization
@@ -129,7 +129,7 @@ public class IntroCameraScript : MonoBehaviour
 	        {
 	            Transform objectHit = hit.collider.transform;
 	            // Only a hit on the skip prompt's collider ends the intro.
-	            if(objectHit == tapToSkip.transform)
+	            if(objectHit == tapToSkip)
 	            {
 				DisablePanel12();		
 				DisablePanel34();

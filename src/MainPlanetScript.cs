@@ -31,7 +31,7 @@ public class MainPlanetScript : MonoBehaviour {
 		{
 			float DEG2RAD = 0.0174532925f;
 			float rotationSpeed = debrisSpeed;
-			Transform target = debris[i].transform;
+			Transform target = debris[i];
 		   	// Every piece orbits clockwise at the same 10 degrees per second; only the spin
 		   	// differs.
 		   	float s = Mathf.Sin(-Time.deltaTime * DEG2RAD * rotationSpeed);

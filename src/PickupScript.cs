@@ -119,7 +119,7 @@ public class PickupScript : MonoBehaviour
         foreach (SpriteRenderer s in sprites) {
             s.sortingLayerName = _name;
             s.sortingOrder = _id;
-            s.transform.gameObject.layer = LayerMask.NameToLayer(_name);
+            s.gameObject.layer = LayerMask.NameToLayer(_name);
         }
         pickedUpDistance = Vector3.Distance(_trans.position, GameState.Instance.pickupIconPosition);
         halo.gameObject.SetActive(false);
