@@ -1014,8 +1014,7 @@ public class GameState : MonoBehaviour
 	{
 		// Invariant culture keeps a dot as the decimal mark, so commas stay usable as the
 		// separator on any device locale.
-		string sValue = rVector.x.ToString(CultureInfo.InvariantCulture) + "," + rVector.y.ToString(CultureInfo.InvariantCulture) + "," + rVector.z.ToString(CultureInfo.InvariantCulture);
-		return sValue;
+		return rVector.x.ToString(CultureInfo.InvariantCulture) + "," + rVector.y.ToString(CultureInfo.InvariantCulture) + "," + rVector.z.ToString(CultureInfo.InvariantCulture);
 	}
 	public Vector3 getVector3(string rString)
 	{
@@ -1028,9 +1027,7 @@ public class GameState : MonoBehaviour
 		float x = float.Parse(temp[0], CultureInfo.InvariantCulture);
 		float y = float.Parse(temp[1], CultureInfo.InvariantCulture);
 		float z = float.Parse(temp[2], CultureInfo.InvariantCulture);
-		Vector3 rValue = new Vector3(x,y,z);
-		
-		return rValue;
+		return new Vector3(x,y,z);
 	}
 	public string setIntList(List<int> _list)
 	{
@@ -1245,8 +1242,7 @@ public class GameState : MonoBehaviour
 		int upgradesCount = PlayerPrefs.GetInt("v17", 0);
 		for(int i = 0; i < upgradesCount; i++)
 		{
-			int _upgradeIdInt = PlayerPrefs.GetInt("up" + i + "upgradeId", 0);
-			upgradeId _upgradeId = (upgradeId)_upgradeIdInt;
+			upgradeId _upgradeId = (upgradeId)PlayerPrefs.GetInt("up" + i + "upgradeId", 0);
 			bool _upgradePurchased = PlayerPrefs.GetInt("up" + i + "purchased")==1?true:false;
 			bool _upgradeEquipped = PlayerPrefs.GetInt("up" + i + "equipped")==1?true:false;
 			if(_upgradePurchased)
@@ -1340,8 +1336,7 @@ public class GameState : MonoBehaviour
 		print("Loading user prefs. introPlayed:" + introPlayed);
 		// With no save the state defaults to Intro; Start only resumes a level when this reads
 		// back as Game.
-		int _gameState = PlayerPrefs.GetInt("v13", (int)gameState.Intro);		//v13 is gameState
-		currentGameState = (gameState)_gameState;
+		currentGameState = (gameState)PlayerPrefs.GetInt("v13", (int)gameState.Intro);		//v13 is gameState
 
 		int sum = CalcSum();					//hash is here in case the lvl_data has been fiddled (because the "score" can't be fiddled with)
 		
@@ -1401,20 +1396,16 @@ public class GameState : MonoBehaviour
 
 	public void LoadLevel()
 	{
-		int planetTheme = 0;
-		planetTheme = PlayerPrefs.GetInt("planetTheme", 0);
-		GameScript.planetTheme = (PlanetType)planetTheme;
+		GameScript.planetTheme = (PlanetType)PlayerPrefs.GetInt("planetTheme", 0);
 		GameScript.previousSector = PlayerPrefs.GetInt("previousSector", 0);
 
-		int planetCount = 0;
-		planetCount = PlayerPrefs.GetInt("v14", 0);
+		int planetCount = PlayerPrefs.GetInt("v14", 0);
 		for(int p = 0; p < planetCount; p++)
 		{
 			GameObject clone = (GameObject)Instantiate(Resources.Load("Planet"));
 			PlanetScript loadPlanet = clone.GetComponent<PlanetScript>();
 			loadPlanet.planetId = PlayerPrefs.GetInt("p" + p+ "planetId");
-			int type = PlayerPrefs.GetInt("p" + p+ "planetType", 0);
-			loadPlanet.planetType = (PlanetType)type;
+			loadPlanet.planetType = (PlanetType)PlayerPrefs.GetInt("p" + p+ "planetType", 0);
 			loadPlanet.size = PlayerPrefs.GetFloat("p" + p+ "size");
 			loadPlanet._trans.position = getVector3(PlayerPrefs.GetString("p" + p+ "position"));
 			loadPlanet._trans.localScale = getVector3(PlayerPrefs.GetString("p" + p+ "localScale"));

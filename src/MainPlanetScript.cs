@@ -29,13 +29,11 @@ public class MainPlanetScript : MonoBehaviour {
 	void Update () {
 		for(int i = 0; i < debris.Length; i++)
 		{
-			float DEG2RAD = 0.0174532925f;
-			float rotationSpeed = debrisSpeed;
 			Transform target = debris[i];
 		   	// Every piece orbits clockwise at the same 10 degrees per second; only the spin
 		   	// differs.
-		   	float s = Mathf.Sin(-Time.deltaTime * DEG2RAD * rotationSpeed);
-			float c = Mathf.Cos(-Time.deltaTime * DEG2RAD * rotationSpeed);
+		   	float s = Mathf.Sin(-Time.deltaTime * Mathf.Deg2Rad * debrisSpeed);
+			float c = Mathf.Cos(-Time.deltaTime * Mathf.Deg2Rad * debrisSpeed);
 		   	float ox = target.localPosition.x - rotationCentre.x;
 		   	float oy = target.localPosition.y - rotationCentre.y;
 		   	// A 2D rotation of the offset around the centre, which keeps the orbit radius fixed.
