@@ -882,7 +882,7 @@ public class GameState : MonoBehaviour
 			}
 		}
 
-		int completedGoalsCount = 0;
+		int hiddenGoals = 0;
 		for(int i = 0; i < 3; i++)
 		{
 			if(active_goals[i] >= 0)
@@ -890,8 +890,8 @@ public class GameState : MonoBehaviour
 				Goal _goal = goals[active_goals[i]];
 				if(_goal.completed)
 				{
-					pauseScreenScriptInstance.HideGoal(i, completedGoalsCount, (completedGoalsCount+1)==hideGoals?true:false);
-					completedGoalsCount++;
+					pauseScreenScriptInstance.HideGoal(i, hiddenGoals, (hiddenGoals+1)==hideGoals?true:false);
+					hiddenGoals++;
 				}
 			}
 		}

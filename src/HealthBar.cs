@@ -44,10 +44,8 @@ public class HealthBar : MonoBehaviour {
 
 	public void SetBar (float v)
 	{
-		float newOffset = 0.0f;
-		
 		// Offset runs from 0 to 0.5 as v goes from 0 to 1, and stays at 0.5 after that.
-		newOffset = Mathf.Clamp01(v)/2;
+		float newOffset = Mathf.Clamp01(v)/2;
 		renderer.material.mainTextureOffset = new Vector2(newOffset,0);
 	}
 

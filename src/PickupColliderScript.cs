@@ -27,9 +27,9 @@ public class PickupColliderScript : MonoBehaviour
         if (_trans.position.y < 0) {
             // Shadow shrinks with height above the ground line at y = -41: at y = -41 it is full
             // size, at y = -20.5 half size, at 0 or above it would vanish.
-            float z = 1f - Mathf.Clamp(Mathf.Abs((-41 - _trans.position.y) / 41), 0f, 1f);
+            float scale = 1f - Mathf.Clamp(Mathf.Abs((-41 - _trans.position.y) / 41), 0f, 1f);
             _shadowTrans.position = new Vector3(_trans.position.x, -41, _trans.position.z);
-            _shadowTrans.localScale = originalShadowScale * z;
+            _shadowTrans.localScale = originalShadowScale * scale;
             _shadowTrans.localRotation = Quaternion.Euler(0, 0, -_trans.rotation.eulerAngles.z);
         }
     }
